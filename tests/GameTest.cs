@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly List<string> log = new List<string>();
 	protected readonly UserData data = new UserData();
+	protected GameObject game;
 	readonly List<string> errors = new List<string>();
 	readonly string dir = Path.Combine(Path.GetTempPath(), "wordpuzzle-" + Guid.NewGuid());
 
@@ -45,7 +46,8 @@ public abstract class GameTest : IDisposable
 			PlayerPrefs.SetString("installDate", DateTime.Now.ToBinary().ToString());
 			PlayerPrefs.SetString("todayDate", DateTime.Now.ToBinary().ToString());
 		}
-		new GameObject("GameManager").AddComponent<GameManager>();
+		game = new GameObject("GameManager");
+		game.AddComponent<GameManager>();
 		Player.Run(2);
 	}
 
