@@ -402,7 +402,7 @@ public class LevelScreen : MonoBehaviour
             if (childContainer != null)
             {
                 Transform child3 = childContainer.transform.FindChild("Not Solved");
-                Transform child4 = childContainer.transform.FindChild("Medal" + (level));
+                Transform child4 = childContainer.transform.FindChild("Medal" + (level - 1));
                 if (child3 != null)
                 {
                     child3.GetComponent<Text>().text = "Solved";

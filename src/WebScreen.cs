@@ -57,6 +57,7 @@ public class WebScreen : MonoBehaviour
         
         webScreen.SetActive(true);
         webScreen.transform.SetAsLastSibling();
+        Application.OpenURL(link);
         return webScreen;
     }
 

@@ -61,16 +61,20 @@ public abstract class GameTest : IDisposable
 		Player.Run(seconds);
 	}
 
+	protected void TapLetter(int index)
+	{
+		Player.Tap(Player.Buttons().Where(b => b.transform.parent.gameObject.name == "Letters").ElementAt(index));
+	}
+
 	// Taps the letters of the word on the game screen, each letter once.
 	protected void Spell(string word)
 	{
-		List<Button> letters = Player.Buttons().Where(b => b.transform.parent.gameObject.name == "Letters").ToList();
 		List<int> used = new List<int>();
 		foreach (char c in word)
 		{
-			int i = Enumerable.Range(0, letters.Count).First(j => !used.Contains(j) && Current.letters[j] == c);
+			int i = Enumerable.Range(0, Current.letters.Length).First(j => !used.Contains(j) && Current.letters[j] == c);
 			used.Add(i);
-			Player.Tap(letters[i]);
+			TapLetter(i);
 		}
 		Player.Run(1.5f);
 	}
