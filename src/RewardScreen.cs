@@ -61,10 +61,9 @@ public class RewardScreen : MonoBehaviour
         if (go == claimBt)
         {
             gameManager.PlaySound(Audio.Claim_Click);
-            // The stored day count advances by one per claim. ActivateReward has cases only for 0
-            // to 6, so from 7 onward no cell is highlighted and rewardValue keeps whatever value
-            // it last held.
-            data.SetDays(daysInTheGame + 1);
+            // The stored day count advances by one per claim, and after Day 7 (6) the week starts
+            // again at Day 1 (0), the cases ActivateReward has.
+            data.SetDays((daysInTheGame + 1) % 7);
             // rewardValue was set by ActivateReward during the most recent GetRewardScreen call,
             // so that call must happen before a claim can pay out.
             data.SetCoins(data.GetCoins() + rewardValue);
