@@ -35,11 +35,11 @@ static class Program
 		}
 	}
 
-	// Two quads as a triangle stream: x from -100 to 100, y from 0 to 20.
-	static VertexHelper Quads()
+	// Quads 100 wide and 20 high, starting at the given x, as a triangle stream.
+	static VertexHelper Quads(params float[] starts)
 	{
 		List<UIVertex> verts = new List<UIVertex>();
-		foreach (float x in new[] { -100f, 0f })
+		foreach (float x in starts)
 			foreach (Vector2 corner in new[] { new Vector2(0, 0), new Vector2(0, 20), new Vector2(100, 20), new Vector2(100, 20), new Vector2(100, 0), new Vector2(0, 0) })
 				verts.Add(new UIVertex { position = new Vector3(x + corner.x, corner.y, 0), color = Color.white, uv1 = new Vector2(1, 1) });
 		VertexHelper vh = new VertexHelper();
@@ -61,7 +61,7 @@ static class Program
 		outlined.AddComponent<Text>().material = new Material(Shader.Find("Text Effects/Fancy Text"));
 		BetterOutline outline = outlined.AddComponent<BetterOutline>();
 		outline.effectDistance = new Vector2(2, 2);
-		VertexHelper vh = Quads();
+		VertexHelper vh = Quads(0);
 		Print("BetterOutline before", vh);
 		outline.ModifyMesh(vh);
 		Print("BetterOutline after", vh);
@@ -71,12 +71,12 @@ static class Program
 		curved.GetComponent<RectTransform>().sizeDelta = new Vector2(400, 50);
 		CurveEffect curve = curved.AddComponent<CurveEffect>();
 		curve.strength = 40;
-		vh = Quads();
+		vh = Quads(-100, 0);
 		Print("CurveEffect before", vh);
 		curve.ModifyMesh(vh);
 		Print("CurveEffect after (TextArea)", vh);
 		JsonUtility.FromJsonOverwrite("{\"m_CurveMode\": 1}", curve);
-		vh = Quads();
+		vh = Quads(-100, 0);
 		curve.ModifyMesh(vh);
 		Print("CurveEffect after (FullRect, rect 400 wide)", vh);
 	}

@@ -24,7 +24,7 @@ public class BetterOutline : Shadow
 		var neededCapacity = verts.Count;
 		
 		int start = 0;
-		int end = verts.Count;
+		int end = 0;
 		
 		for(int x = -1; x <= 1; x++) 
 			for(int y = -1; y <= 1; y++) 
