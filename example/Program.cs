@@ -26,8 +26,9 @@ static class Program
 		{
 			string[] words = line.Trim().Split(' ');
 			int n;
+			float seconds;
 			if (words[0] == "back") Player.PressKey(KeyCode.Escape);
-			else if (words[0] == "wait" && words.Length > 1) Player.Run(float.Parse(words[1]));
+			else if (words[0] == "wait" && words.Length > 1 && float.TryParse(words[1], out seconds)) Player.Run(seconds);
 			else if (int.TryParse(words[0], out n) && n >= 1 && n <= Player.Buttons().Count) Player.Tap(n);
 			else { Console.WriteLine("? a button number, back, wait N or quit"); continue; }
 			Player.Run(0.5f);

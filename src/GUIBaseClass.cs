@@ -101,7 +101,7 @@ public class GUIBaseClass : MonoBehaviour
 		t.font = font;
 		t.fontSize = fontSize;
 		t.color = color;
-		t.alignment = (TextAnchor)textAlign;
+		t.alignment = TextAnchor.MiddleLeft + (int)textAlign;
 		return go;
 	}
 

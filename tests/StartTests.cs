@@ -17,6 +17,7 @@ public class StartTests : GameTest
 		Assert.Equal("RewardScreen", Top);
 		Player.PressKey(KeyCode.Escape);
 		Assert.Equal("HomeScreen", Top);
+		Assert.Equal(new Vector3(0, 0, 0), Player.TopScreen().transform.localPosition);
 		Assert.Equal(new[] { "7", "12" }, Player.Buttons().GetRange(0, 2).ConvertAll(Player.Label));
 	}
 }
