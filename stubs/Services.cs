@@ -79,7 +79,7 @@ namespace UnityEngine.Advertisements
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable }
 
@@ -103,7 +103,6 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class Product
@@ -138,7 +137,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.all.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+			products.all.Add(new Product { definition = new ProductDefinition { id = id } });
 			return this;
 		}
 	}

@@ -32,7 +32,7 @@ namespace UnityEngine
 	{
 		public Vector3 position;
 		public Color color;
-		public Vector2 uv0, uv1;
+		public Vector2 uv1;
 	}
 }
 
