@@ -21,6 +21,7 @@ public class GameManager : MonoBehaviour
 	private GUIBaseClass GuiBaseClass;
 	private MyAds ads;
 	private AudioSource sound;
+	private AudioClip[] clips;
 	private AudioSource music;
 
 	private DownloadScreen downloadScreen;
@@ -70,6 +71,7 @@ public class GameManager : MonoBehaviour
 		ads = gameObject.AddComponent<MyAds>();
 		gameObject.AddComponent<MyFacebook>();
 		sound = gameObject.AddComponent<AudioSource>();
+		clips = System.Array.ConvertAll((Audio[])System.Enum.GetValues(typeof(Audio)), a => Resources.Load<AudioClip>("Sounds/" + a));
 		music = gameObject.AddComponent<AudioSource>();
 		music.clip = Resources.Load<AudioClip>("Sounds/Music");
 		music.loop = true;
@@ -173,7 +175,7 @@ public class GameManager : MonoBehaviour
 	{
 		if (data.GetAudioStatus())
 		{
-			sound.clip = Resources.Load<AudioClip>("Sounds/" + clip);
+			sound.clip = clips[(int)clip];
 			sound.Play();
 		}
 	}
