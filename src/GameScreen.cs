@@ -150,13 +150,14 @@ public class GameScreen : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Points grow by the letters of the answers; level moves on, and pack too when the next puzzle
-	/// starts a new pack, which also pays one bonus coin and shows the pack complete screen.
+	/// Points grow by the letters of the answers; level moves on, but not past the last puzzle, and pack
+	/// too when the next puzzle starts a new pack, which also pays one bonus coin and shows the pack
+	/// complete screen.
 	/// </summary>
 	void Solve()
 	{
 		int award = puzzle.words.Sum(w => w.Length);
-		int next = data.GetLevel() + 1;
+		int next = System.Math.Min(data.GetLevel() + 1, MyDatabase.puzzles.Count - 1);
 		bool newPack = MyDatabase.puzzles[next].pack != puzzle.pack;
 		data.SetPoints(data.GetPoints() + award);
 		data.SetLevel(next);

@@ -259,6 +259,10 @@ public class PackScreen : MonoBehaviour
         // sprite is named after cat and the pack button after pack. Icons carry the puzzle index
         // as a suffix.
         Transform catParent = content.transform.FindChild(category);
+        if(catParent == null)
+        {
+            return;
+        }
         Transform packParent = catParent.transform.FindChild(pack);
 
         Transform playIcon = packParent.transform.FindChild("PlayIcon"+ unlockedPack);

@@ -104,14 +104,35 @@ public class PlayTests : GameTest
 	[Fact]
 	public void FinishingTheLastLevelCompletesTheGame()
 	{
+		data.SetPack(485);
 		Start();
 		Play(508);
+		Tap("Back");
+		Tap("22_VIOLET");
+		Tap("24");
 		Solve();
 		Tap("Next Pack");
 		Assert.Equal("MessageScreen", Top);
 		Assert.Contains("WELL DONE!", Player.Texts());
 		Tap("Ok");
 		Assert.Equal("HomeScreen", Top);
+		Tap("Play");
+		Tap("Back");
+		Tap("22_VIOLET");
+		Assert.Equal("24 Solved", Player.Label(Player.Buttons().First(b => b.name == "24")));
+	}
+
+	[Fact]
+	public void SolvingTheLastPuzzleShowsLevelCompleteAndKeepsIt()
+	{
+		Start();
+		int last = MyDatabase.puzzles.Count - 1;
+		Play(last);
+		Solve();
+		Assert.Equal("LevelCompleteScreen", Top);
+		Assert.Equal(last, data.GetLevel());
+		Tap("Next");
+		Assert.Equal("GameScreen", Top);
 	}
 
 	[Fact]
