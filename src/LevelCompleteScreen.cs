@@ -105,9 +105,9 @@ public class LevelCompleteScreen : MonoBehaviour {
 		// level 15, this is 10 + 10 - 15 = 5. Zero or less means the next pack is already open.
 		int levelsLeft = currPack + TotalLevels(currPack) - unlockedLevel;
 
-		string currGrade = MyDatabase.puzzles[currLevel].cat.ToString();
+		string currGrade = MyDatabase.puzzles[currLevel-1].cat.ToString();
 		
-		string currPack1 = MyDatabase.puzzles[currLevel].pack.ToString();
+		string currPack1 = MyDatabase.puzzles[currLevel-1].pack.ToString();
 
 		string currLevel1 = MyDatabase.puzzles[currLevel-1].level.ToString();
 

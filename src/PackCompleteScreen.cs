@@ -118,6 +118,7 @@ public class PackCompleteScreen : MonoBehaviour {
 		x2Hints.SetActive (true);
 		shareBt.SetActive (true);
 		rateBt.SetActive (false);
+		shareTxt.GetComponent<Text> ().text = "Brag about your progress and\ndouble your bonus!";
 		pointsAmount = pa;
 		// Counting starts from the score before this pack: e.g. 130 stored points and pa 30 start
 		// the display at 100.
